@@ -1,0 +1,8 @@
+public enum ItemType
+{
+    WEAPON,
+    ARMOR,
+    SPELL,
+    POTION,
+    OTHER
+}

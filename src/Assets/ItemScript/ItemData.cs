@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ItemData : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

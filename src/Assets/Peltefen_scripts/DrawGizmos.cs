@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class DrawGizmos : MonoBehaviour
+{
+    public float roomX;
+    public float roomY;
+
+
+    public int roomNumer;
+    private void OnDrawGizmos()
+    {
+        Gizmos.color = Color.white;
+        for (int i = 0; i < roomNumer; i++)
+        {
+            
+        }
+    }
+}

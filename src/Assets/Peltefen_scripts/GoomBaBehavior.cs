@@ -1,0 +1,26 @@
+using UnityEngine;
+
+public class GoomBaBehavior : MonoBehaviour
+{
+    LayerMask groundLayerMask;
+    void Update()
+    {
+    }
+
+    void CheckGrounded()
+    {
+        RaycastHit2D hit2D = Physics2D.Raycast(transform.position, Vector2.right, 1, groundLayerMask);
+
+        if(hit2D.collider != null)
+        {
+            Debug.DrawRay(transform.position, Vector2.right,Color.green);
+        }
+
+        else
+        {
+            Debug.DrawRay(transform.position, Vector2.right, Color.red);
+
+        }
+    }
+
+}
