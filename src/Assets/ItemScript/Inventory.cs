@@ -41,7 +41,7 @@ public class Inventory : MonoBehaviour
 
         for (int a = 0; a < imageItemUI.Length; a++)
         {
-            if (imageItemUI[a].GetComponent<RawImage>().texture != null)
+            if (imageItemUI[a].GetComponent<RawImage>().texture == item.GetIcone().texture)
             {
                 imageItemUI[a].GetComponent<RawImage>().texture = null;
                 break;
@@ -108,12 +108,12 @@ public class Inventory : MonoBehaviour
            if(e.delta.y > 0)
            {
                 ItemChoisi++;
-                curseur.anchoredPosition -= new Vector2(100, 0);
+                curseur.anchoredPosition += new Vector2(100, 0);
            }
            if(e.delta.y < 0)
             {
                 ItemChoisi--;
-                curseur.anchoredPosition += new Vector2(100, 0);
+                curseur.anchoredPosition -= new Vector2(100, 0);
             }
            
 

@@ -12,7 +12,7 @@ public class DrawGizmos : MonoBehaviour
         Gizmos.color = Color.white;
         for (int i = 0; i < roomNumer; i++)
         {
-            
+            Gizmos.DrawWireCube(transform.position + new Vector3(i * roomX, 0, 0), new Vector3(roomX, roomY, 0));
         }
     }
 }

@@ -2,9 +2,10 @@ using UnityEngine;
 
 public class GoomBaBehavior : MonoBehaviour
 {
-    LayerMask groundLayerMask;
+    [SerializeField] LayerMask groundLayerMask;
     void Update()
     {
+        CheckGrounded();
     }
 
     void CheckGrounded()
