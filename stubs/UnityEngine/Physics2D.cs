@@ -129,10 +129,11 @@ namespace UnityEngine
         // The first collider on the mask's layers that the box meets as it moves from origin along direction.
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
         {
+            List<BoxCollider2D> colliders = Colliders();
             for (int i = 0; i <= 100; i++)
             {
                 Vector2 center = origin + direction * (distance * i / 100);
-                foreach (BoxCollider2D collider in Colliders())
+                foreach (BoxCollider2D collider in colliders)
                 {
                     if ((layerMask & 1 << collider.gameObject.layer) != 0 && Overlap(center, size, collider))
                     {
