@@ -99,6 +99,17 @@ public class LevelTests
         Play("press Jump", "wait 0.1", "release Jump");
         Assert.Equal(1, Logged("jump cut"));
         Assert.InRange(Body.velocity.y, 0, 2.2f);
+
+        // A wall touched on the ground lets the next Jump in the air push off it.
+        GameObject wall = new GameObject("Wall");
+        wall.tag = "Wall";
+        wall.transform.position = new Vector3(-1, 1);
+        wall.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 2);
+        Control.wallJumpForce = 2;
+        Play("wait 1", "move -1 0", "wait 0.5", "move 0 0", "press Jump", "release Jump", "wait 0.2");
+        velocity = Body.velocity.y;
+        Play("press Jump");
+        Assert.Equal(new Vector2(-2, velocity + 5), Body.velocity);
     }
 
     [Fact]
@@ -134,6 +145,9 @@ public class LevelTests
         Assert.Equal(new Vector2(12, 5), Body.velocity);
         Play("release SuperDash", "move 0 0", "wait 2", "press SuperDash");
         Assert.Equal(1, Logged("SuperDash'nt"));
+        Play("release SuperDash", "move -0.6 -0.8", "press B", "release B", "wait 1", "press SuperDash");
+        Assert.Equal(2, Logged("SuperDash"));
+        Assert.Equal(2, Logged("SuperDash Combo"));
     }
 
     [Fact]
@@ -148,6 +162,8 @@ public class LevelTests
         Play("move 0 0", "wait 0.1");
         Assert.False(Control.isCrouching);
         Assert.Equal(0.2f, Control.frictionAmount);
+        Play("move 0.1 -0.99", "wait 0.1");
+        Assert.True(Control.isCrouching && Animator.bools["isDownFall"]);
     }
 
     [Fact]

@@ -184,7 +184,7 @@ namespace MainGame
                 _oneTimeFalling = false;
             }
 
-            if(playerCS.moveInput == Vector2.down || playerCS.InputAngle() == -135 || playerCS.InputAngle() == 135)
+            if(Mathf.Abs(playerCS.InputAngle()) > 112.5f)
             {
                 animator.SetBool("isDownFall", true);
             }

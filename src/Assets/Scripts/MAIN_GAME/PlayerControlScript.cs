@@ -257,7 +257,8 @@ namespace MainGame
                 return;
             }
 
-            if ((InputAngle() == 135 && isGround) || (InputAngle() == -135 && isGround))
+            // Down-diagonal: within 22.5 degrees, half the gap between two of the eight directions, of 135 or -135
+            if (Mathf.Abs(Mathf.Abs(InputAngle()) - 135) < 22.5f && isGround)
             {
                 Debug.Log("SuperDash");
                 StartCoroutine(SuperDashing(animationCS.Frame(dashTime)));
@@ -276,7 +277,7 @@ namespace MainGame
                 return;
             }
 
-            if(InputAngle() == 135 || InputAngle() == -135)
+            if(Mathf.Abs(Mathf.Abs(InputAngle()) - 135) < 22.5f)
             {
                 _oneSuperDash = true;
                 StartCoroutine(SuperDashing(animationCS.Frame(dashTime)));
@@ -407,7 +408,7 @@ namespace MainGame
             combinaisons.Add(new Vector2(3, 0));
             Compare();
 
-            if (!canJump || !isGround)
+            if ((!canJump || !isGround) && !isOnWall)
             {
                 return;
             }
@@ -476,7 +477,8 @@ namespace MainGame
             
             if(isGround && moveInput != Vector2.zero)
             {
-                if(InputAngle() == 180 || InputAngle() == -135 || InputAngle() == 135)
+                // Down or down-diagonal: within 22.5 degrees of 180, 135 or -135
+                if(Mathf.Abs(InputAngle()) > 112.5f)
                 {
                     canMove = false;
                     frictionAmount = 0.5f;
