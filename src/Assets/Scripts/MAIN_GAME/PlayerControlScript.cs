@@ -307,7 +307,7 @@ namespace MainGame
             dashCount--;
             DashStart(new Vector2(PlayerXDirection(), 0), superDashMultiplier);
             yield return new WaitForSeconds(t);
-            rb.gravityScale = 1f;
+            rb.gravityScale = gravityScale;
             isDashing = false;
             isSuperDashing = false;
             oneSuperDashAtTime = false;
@@ -357,7 +357,7 @@ namespace MainGame
             isDashing = false;
             playerSprite.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
             rb.velocity = new Vector2(rb.velocity.x / 2, 0f);
-            rb.gravityScale = 1f;
+            rb.gravityScale = gravityScale;
         }
 
         public float DashAngleDirection()
@@ -433,7 +433,7 @@ namespace MainGame
             {
                 if(isDashing == true ||isSuperDashing == true|| (isDashing==true && isSuperDashing ==true))
                 { 
-                    rb.gravityScale = 1;
+                    rb.gravityScale = gravityScale;
                 }
             }                
         }
