@@ -539,7 +539,7 @@ namespace MainGame
         public bool IsGrounded()
         {
             //BoxCast
-            if (Physics2D.BoxCast((Vector2)transform.position, boxSize, 0, -transform.up, castDistance, groundLayerMask))
+            if (Physics2D.BoxCast(transform.position, boxSize, 0, -transform.up, castDistance, groundLayerMask))
             {
                 if(isGround == false && MathF.Abs(rbVelocity.y) > 2.35f)
                 {
